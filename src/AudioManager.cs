@@ -37,6 +37,7 @@ public class AudioManager : MonoBehaviour
         }
         else
         {
+            instance.volumeslider = volumeslider;
             Destroy(gameObject);
         }
 

@@ -28,6 +28,7 @@ public class GameManager : MonoBehaviour
     void Start()
     {
         health = 100;
+        kills = 0;
 
         anim.SetBool("Defeat", false);
         FindObjectOfType<AudioManager>().Play("Main");
@@ -84,7 +85,7 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call waits one second and adds a second, or rolls over at 59 at once, then starts
+    /// Each call waits one second and adds a second, or rolls over at 59, then starts
     /// itself again until defeat.
     /// </summary>
     IEnumerator starttimer()
@@ -98,6 +99,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
+                yield return new WaitForSeconds(1);
                 timemin++;
                 timesec = 0;
             }
@@ -142,7 +144,7 @@ public class GameManager : MonoBehaviour
 
     public void Restart()
     {
-        // Reloading scene 0 runs Start again, which resets health and the drain and fill flags.
+        // Reloading scene 0 runs Start again, which resets health, kills and the drain and fill flags.
         SceneManager.LoadScene(0);
     }
 }

@@ -62,6 +62,12 @@ public class Shoot : MonoBehaviour
         {
             Instantiate(explotionparticle, gameObject.transform.position, Quaternion.identity);
             FindObjectOfType<AudioManager>().Play("Explotion");
+            if (shooting == true)
+            {
+                GameManager.drain = false;
+                FindObjectOfType<AudioManager>().Stop("Beam");
+                player.GetComponent<Charge>().lineRenderer.enabled = false;
+            }
             Destroy(gameObject);
         }
     }

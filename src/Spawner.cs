@@ -9,8 +9,8 @@ public class Spawner : MonoBehaviour
     public GameObject gorilla;
     public static bool spawning;
     /// <summary>
-    /// The interval starts at 10 seconds and shortens by 0.1 per enemy, so the 50th spawn comes
-    /// about every 5 seconds.
+    /// The interval starts at 10 seconds and shortens by 0.1 per enemy down to one second, so the
+    /// 50th spawn comes about every 5 seconds.
     /// </summary>
     float rate = 10;
     bool started;
@@ -43,7 +43,8 @@ public class Spawner : MonoBehaviour
             spawnplace = spawns[Random.Range(0, spawns.Length)];
             Instantiate(gorilla, spawnplace.position, spawnplace.rotation);
             yield return new WaitForSeconds(rate / 2);
-            rate -= 0.1f;
+            if (rate > 1)
+                rate -= 0.1f;
             StartCoroutine(spawn());
         }
     }

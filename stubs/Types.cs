@@ -28,7 +28,7 @@ namespace UnityEngine
         public static Quaternion identity => default;
     }
 
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Transform : Component
     {
@@ -43,8 +43,7 @@ namespace UnityEngine
         }
         public Vector3 forward => Rotate(0, 0, 1);
 
-        public void Translate(float x, float y, float z, Space relativeTo) =>
-            position += relativeTo == Space.Self ? Rotate(x, y, z) : new Vector3(x, y, z);
+        public void Translate(float x, float y, float z, Space relativeTo) => position += Rotate(x, y, z);
 
         public void LookAt(Transform target)
         {
@@ -103,9 +102,9 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r, g, b, a;
-        public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public override string ToString() => $"RGBA({r:0.00}, {g:0.00}, {b:0.00}, {a:0.00})";
+        public float r, g, b;
+        public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; }
+        public override string ToString() => $"RGB({r:0.00}, {g:0.00}, {b:0.00})";
     }
 
     public struct GradientColorKey
@@ -127,7 +126,7 @@ namespace UnityEngine
             GradientColorKey from = colorKeys[i - 1], to = colorKeys[i];
             float f = Math.Clamp((time - from.time) / (to.time - from.time), 0, 1);
             Color a = from.color, b = to.color;
-            return new Color(a.r + (b.r - a.r) * f, a.g + (b.g - a.g) * f, a.b + (b.b - a.b) * f, a.a + (b.a - a.a) * f);
+            return new Color(a.r + (b.r - a.r) * f, a.g + (b.g - a.g) * f, a.b + (b.b - a.b) * f);
         }
     }
 

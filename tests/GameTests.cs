@@ -60,7 +60,7 @@ public class GameTests
     public void TimerCountsSecondsAndRollsOverAt59()
     {
         Place();
-        Play("start", "wait 59");
+        Play("start", "wait 60");
         Assert.Equal("Time: 01:00", gm.timetext.text);
     }
 
@@ -75,6 +75,15 @@ public class GameTests
         Assert.Equal(1, Count<Enemycon>());
         Play("wait 0.1");
         Assert.Equal(2, Count<Enemycon>());
+    }
+
+    [Fact]
+    public void WavesShortenToOneSecondAndNoFurther()
+    {
+        var spawner = Object.FindObjectOfType<Spawner>();
+        spawner.gorilla = spawner.gorilla.GetComponent<Enemycon>().ragdoll;
+        Play("start", "wait 520");
+        Assert.InRange(Count<Ragdoll>(), 6, 7);
     }
 
     [Fact]
@@ -144,8 +153,9 @@ public class GameTests
         Play("wait 1");
         Assert.Equal(z, gorilla.position.z);
         Assert.Equal(0.8f, turret.healthUI.fillAmount, 3);
-        Play("wait 5.5");
+        Play("wait 4.3", "move 0 1 0.5", "wait 0.5");
         Assert.True(turret == null && Playing("Explotion"));
+        Assert.False(GameManager.drain || Playing("Beam") || Object.FindObjectOfType<Charge>().lineRenderer.enabled);
         Assert.True(gorilla.position.z < z);
     }
 
@@ -206,14 +216,16 @@ public class GameTests
     [Fact]
     public void RestartBuildsTheTitleAgainWithOneAudioManagerAndTheBestTimeKept()
     {
-        PlayerPrefs.SetInt("Highscoresec", 7);
-        Play("move 0 1 0.5", "wait 10", "restart");
+        PlayerPrefs.SetInt("Highscoresec", 30);
+        Place(0);
+        Play("start", "move 0 1 0.5", "wait 10", "restart");
         var next = Object.FindObjectOfType<GameManager>();
         Assert.NotSame(gm, next);
         Assert.Equal(100, GameManager.health);
         Assert.True(next.anim.GetBool("Startable") && Playing("Main") && !Playing("Defeat"));
         Assert.Equal(1, Count<AudioManager>());
-        Assert.Equal(7, PlayerPrefs.GetInt("Highscoresec"));
+        Assert.Equal(30, PlayerPrefs.GetInt("Highscoresec"));
+        Assert.Equal("Kills:00", next.killtext.text);
     }
 
     [Fact]
