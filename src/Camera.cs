@@ -12,8 +12,7 @@ public class Camera : MonoBehaviour
         {
             // Lerp with a fraction of smoothSpeed times the step time eases toward the offset
             // point rather than snapping to it.
-            Vector3 desiredpos = Vector3.Lerp(transform.position, target.position + offset, smoothSpeed * Time.deltaTime);
-            transform.position = desiredpos;
+            transform.position = Vector3.Lerp(transform.position, target.position + offset, smoothSpeed * Time.deltaTime);
         }
     }
 }
